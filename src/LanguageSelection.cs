@@ -1,0 +1,33 @@
+using UnityEngine;
+
+[AddComponentMenu("NGUI/Interaction/Language Selection")]
+[RequireComponent(typeof(UIPopupList))]
+public class LanguageSelection : MonoBehaviour
+{
+	UIPopupList mList;
+
+	void Awake ()
+	{
+		mList = GetComponent<UIPopupList>();
+		Refresh();
+	}
+
+	void Start () { EventDelegate.Add(mList.onChange, delegate() { Localization.language = UIPopupList.current.value; }); }
+
+	/// <summary>
+	/// Refresh the list of the combo box.
+	/// </summary>
+
+	public void Refresh ()
+	{
+		if (mList != null && Localization.knownLanguages != null)
+		{
+			mList.Clear();
+
+			for (int i = 0, imax = Localization.knownLanguages.Length; i < imax; ++i)
+				mList.items.Add(Localization.knownLanguages[i]);
+
+			mList.value = Localization.language;
+		}
+	}
+}
