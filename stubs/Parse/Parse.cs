@@ -52,7 +52,8 @@ namespace Parse {
     public Task<IEnumerable<T>> FindAsync() {
       KeyValuePair<string, object>[] where = _where.ToArray();
       string order = _order;
-      return Task.Run<IEnumerable<T>>(() => {
+      // The backend answers at once: the task has completed (or faulted) when it is returned.
+      Task<IEnumerable<T>> task = new Task<IEnumerable<T>>(() => {
         string path = Environment.GetEnvironmentVariable("PARSE_DATA");
         if (string.IsNullOrEmpty(path)) throw new InvalidOperationException("PARSE_DATA is not set");
         JsonElement rows = JsonDocument.Parse(File.ReadAllText(path)).RootElement.GetProperty(className);
@@ -60,6 +61,8 @@ namespace Parse {
           .Where(o => where.All(w => o.Value(w.Key) != null && Compare(o.Value(w.Key), w.Value) == 0)).ToList();
         return order == null ? found : found.OrderBy(o => o.Value(order), Comparer<object>.Create(Compare)).ToList();
       });
+      task.RunSynchronously();
+      return task;
     }
 
     // Numbers compare numerically, anything else as text.
