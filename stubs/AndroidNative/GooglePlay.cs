@@ -34,6 +34,7 @@ public class GooglePlayConnection {
 
   // Host side: the user signs out.
   public void Disconnect() {
+    Debug.Log("[games] signed out");
     state = GPConnectionState.STATE_DISCONNECTED;
     ActionPlayerDisconnected();
   }

@@ -29,7 +29,7 @@ namespace UnityEngine {
     private static KeyCode? releasedKey;
     private static KeyCode? pendingKey;
 
-    public static float Time {
+    public static float Now {
       get { return (float)(frames * (double)Step); }
     }
 
@@ -56,12 +56,12 @@ namespace UnityEngine {
         b.SendMessage("Update");
       }
       foreach (Invocation i in invocations.ToArray()) {
-        if (Time >= i.Due - Step / 2) {
+        if (Now >= i.Due - Step / 2) {
           invocations.Remove(i);
           i.Owner.SendMessage(i.Method);
         }
       }
-      Resume(r => !(r.Wait is WaitForEndOfFrame) && Time >= r.Until - Step / 2);
+      Resume(r => !(r.Wait is WaitForEndOfFrame) && Now >= r.Until - Step / 2);
       Resume(r => r.Wait is WaitForEndOfFrame);
       releasedKey = null;
       frames++;
@@ -107,7 +107,7 @@ namespace UnityEngine {
     }
 
     internal static void Invoke(MonoBehaviour owner, string method, float delay) {
-      invocations.Add(new Invocation { Owner = owner, Method = method, Due = Time + delay });
+      invocations.Add(new Invocation { Owner = owner, Method = method, Due = Now + delay });
     }
 
     internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body) {
@@ -157,7 +157,7 @@ namespace UnityEngine {
       Call(() => more = r.Body.MoveNext());
       if (more) {
         r.Wait = r.Body.Current;
-        r.Until = r.Wait is WaitForSeconds w ? Time + w.Seconds : Time + Step;
+        r.Until = r.Wait is WaitForSeconds w ? Now + w.Seconds : Now + Step;
       }
       return more;
     }

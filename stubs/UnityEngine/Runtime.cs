@@ -10,7 +10,7 @@ namespace UnityEngine {
 
   public static class Time {
     public static float time {
-      get { return Engine.Time; }
+      get { return Engine.Now; }
     }
 
     public static float deltaTime {
