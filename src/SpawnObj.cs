@@ -42,6 +42,6 @@ public class SpawnObj {
   }
 
   public void InitAfterIgnore(float pos) {
-    nextSpawnPos = pos + dist;
+    UpdateNextSpawn(pos);
   }
 }

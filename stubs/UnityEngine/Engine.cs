@@ -143,7 +143,7 @@ namespace UnityEngine {
 
     private static void Resume(Predicate<Routine> due) {
       foreach (Routine r in routines.ToArray()) {
-        if (r.Owner.gameObject.activeSelf && due(r) && !(r.Wait is WWW www && !www.isDone)) {
+        if (r.Owner.gameObject.activeSelf && due(r)) {
           if (!Advance(r)) {
             routines.Remove(r);
           }

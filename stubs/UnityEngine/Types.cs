@@ -98,7 +98,7 @@ namespace UnityEngine {
     }
   }
 
-  // Reads a file:// URL (or a path) at once.
+  // Reads a file:// URL (or a path) at once: a yielded download is done by the next frame.
   public class WWW {
     private readonly byte[] bytes;
 
@@ -108,10 +108,6 @@ namespace UnityEngine {
       } catch (Exception e) {
         Debug.Log("[www] " + url + ": " + e.Message);
       }
-    }
-
-    public bool isDone {
-      get { return true; }
     }
 
     public Texture2D texture {
