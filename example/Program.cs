@@ -22,12 +22,16 @@ public static class Program {
         continue;
       }
       string arg = words.Length > 1 ? words[1] : "";
-      if (words[0] == "wait") {
-        Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
-      } else if (command(words[0], arg)) {
-        Engine.Frame();
-      } else {
-        Console.WriteLine("unknown command: " + line);
+      try {
+        if (words[0] == "wait" && float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) {
+          Engine.Run(seconds);
+        } else if (command(words[0], arg)) {
+          Engine.Frame();
+        } else {
+          Console.WriteLine("unknown command: " + line);
+        }
+      } catch (Exception e) {
+        Console.Error.WriteLine(e);
       }
     }
   }
@@ -49,7 +53,12 @@ public static class Program {
       case "timeout": EventManager.OnRaceTimeOut(); break;
       case "abort": EventManager.OnAbortRaceTimeOut(); break;
       case "tutorial": EventManager.OnStartTutorial(); break;
-      case "step": EventManager.OnStartTutorialStep(Enum.Parse<Tutorial.TutorialStep>(arg, true)); break;
+      case "step":
+        if (!Enum.TryParse(arg, true, out Tutorial.TutorialStep step) || !Enum.IsDefined(step)) {
+          return false;
+        }
+        EventManager.OnStartTutorialStep(step);
+        break;
       case "endtutorial": EventManager.OnEndTutorial(); break;
       case "end": EventManager.OnEndRace(); break;
       case "gamecenter": EventManager.OnInitGameCenter(); break;

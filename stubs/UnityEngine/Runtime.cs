@@ -45,7 +45,7 @@ namespace UnityEngine {
     public static string persistentDataPath {
       get {
         if (dataPath == null) {
-          dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CarSpeedRacing");
+          dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "CarSpeedRacing");
         }
         Directory.CreateDirectory(dataPath);
         return dataPath;
