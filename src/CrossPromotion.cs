@@ -94,7 +94,7 @@ public class CrossPromotion : MonoBehaviour {
     gamePendingReview = false;
     if(!gamePendingReview) {
       bool existsFile = true;
-      for(int i = 0 ; i < crossPromotionTextures.Capacity ; i++) {
+      for(int i = 0 ; i < crossPromotionTextures.Count ; i++) {
         if(!File.Exists(Path.Combine(Application.persistentDataPath, "icon" + i + ".png"))) {
           existsFile = false;
         }
@@ -115,17 +115,17 @@ public class CrossPromotion : MonoBehaviour {
         }
         if(results != null) {
           foreach (ParseObject res in results) {
-            urlsCrossPromotion.Add(res.Get<string>("url"));
-            namesCrossPromotion.Add(res.Get<string>("title"));
             Database.SaveCheckTimeCrossPromotion(res.Get<float>("time"));
             ParseFile file = res.Get<ParseFile>("icon");
             WWW webResource = new WWW(file.Url.ToString());
             yield return webResource;
             if(webResource.texture != null) {
               iconsCrossPromotion.Add(webResource.texture);
+              urlsCrossPromotion.Add(res.Get<string>("url"));
+              namesCrossPromotion.Add(res.Get<string>("title"));
             }
           }
-          for(int i = 0 ; i < crossPromotionTextures.Capacity ; i++) {
+          for(int i = 0 ; i < crossPromotionTextures.Count && i < iconsCrossPromotion.Count ; i++) {
             crossPromotionTextures[i].mainTexture = iconsCrossPromotion[i];
             saveTextureInDisk(iconsCrossPromotion[i], i);
             Database.SaveUrlIconCrossPromotion(i, urlsCrossPromotion[i]);
@@ -135,13 +135,13 @@ public class CrossPromotion : MonoBehaviour {
           ShowCrossPromotion();
         }
       } else {
-        for(int i = 0 ; i < crossPromotionTextures.Capacity ; i++) {
+        for(int i = 0 ; i < crossPromotionTextures.Count ; i++) {
           crossPromotionTextures[i].mainTexture = readTextureFromDisk(i);
         }
         ShowCrossPromotion();
       }
     } else {
-      for(int i = 0 ; i < crossPromotionTextures.Capacity ; i++) {
+      for(int i = 0 ; i < crossPromotionTextures.Count ; i++) {
         crossPromotionTextures[i].mainTexture = dummyIconsCrossPromotion[i];
       }
       ShowCrossPromotion();
@@ -150,7 +150,7 @@ public class CrossPromotion : MonoBehaviour {
 
   private void disableCrossPromotion() {
     crossPromotion.enabled = false;
-    for(int i = 0 ; i < crossPromotionTextures.Capacity ; i++) {
+    for(int i = 0 ; i < crossPromotionTextures.Count ; i++) {
       crossPromotionTextures[i].enabled = false;
     }
   }
@@ -164,16 +164,16 @@ public class CrossPromotion : MonoBehaviour {
     int i = Database.LoadPrevIconCrossPromotion();
     if(changeCrossPromotion) {
       i++;
-      if(i >= crossPromotionTextures.Capacity) {
+      if(i >= crossPromotionTextures.Count) {
         i = 0;
       }
       changeCrossPromotion = false;
     } else {
-      if(i >= crossPromotionTextures.Capacity) {
+      if(i >= crossPromotionTextures.Count) {
         i = 0;
       }
     }
-    for(int j = 0 ; j < crossPromotionTextures.Capacity ; j++) {
+    for(int j = 0 ; j < crossPromotionTextures.Count ; j++) {
       if(j == i) {
         crossPromotionTextures[j].enabled = true;
         Database.SavePrevIconCrossPromotion(j);

@@ -24,16 +24,7 @@ public class AppTests : SceneTest {
 
   [Fact]
   public void CrossPromotionSavesTheShownRowsIconsAndReadsThemFromDiskWithinTheCheckTime() {
-    string rows = "";
-    foreach (string row in new[] { "c,yes,3", "x,no,0", "a,yes,1", "b,yes,2" }) {
-      string[] v = row.Split(',');
-      string icon = Path.Combine(DataPath, v[0] + ".src");
-      File.WriteAllText(icon, v[0]);
-      rows += "{\"show\":\"" + v[1] + "\",\"order\":" + v[2] + ",\"url\":\"" + v[0] + "\",\"title\":\"" + v[0]
-        + "\",\"time\":24,\"icon\":{\"__type\":\"File\",\"url\":\"" + new Uri(icon) + "\"}},";
-    }
-    File.WriteAllText(Path.Combine(DataPath, "rows.json"), "{\"CrossAndroid\":[" + rows.TrimEnd(',') + "]}");
-    Environment.SetEnvironmentVariable("PARSE_DATA", Path.Combine(DataPath, "rows.json"));
+    backend("c,yes,3", "x,no,0", "a,yes,1", "b,yes,2");
     showCrossPromotion();
     Assert.Equal(new[] { "a", "b", "c" }, new[] { 0, 1, 2 }.Select(i => File.ReadAllText(Path.Combine(DataPath, "icon" + i + ".png"))));
 
@@ -42,6 +33,33 @@ public class AppTests : SceneTest {
     Environment.SetEnvironmentVariable("PARSE_DATA", null);
     showCrossPromotion();
     Assert.Equal("b", Encoding.UTF8.GetString(((Texture2D)Scene.CrossPromotion.crossPromotionTextures[1].mainTexture).EncodeToPNG()));
+  }
+
+  [Fact]
+  public void CrossPromotionFillsTheSlotsThatGotAnIconWithThatRowsUrlWhateverTheListsCapacity() {
+    backend("a,yes,1", "b,yes,2", "c,yes,3");
+    File.Delete(Path.Combine(DataPath, "a.src"));
+    Scene = Scene.Load();
+    Scene.CrossPromotion.crossPromotionTextures.Capacity = 4;
+    Engine.Frame();
+    Engine.Run(0.2f);
+    Assert.True(Scene.CrossPromotion.crossPromotion.enabled);
+    Assert.Equal(new[] { "bb", "cc" }, new[] { 0, 1 }.Select(i =>
+      File.ReadAllText(Path.Combine(DataPath, "icon" + i + ".png")) + PlayerPrefs.GetString("UrlIconCrossPromotion" + i)));
+  }
+
+  // The backend's rows ("url,show,order"), each with an icon file holding its url.
+  private void backend(params string[] rows) {
+    string json = "";
+    foreach (string row in rows) {
+      string[] v = row.Split(',');
+      string icon = Path.Combine(DataPath, v[0] + ".src");
+      File.WriteAllText(icon, v[0]);
+      json += "{\"show\":\"" + v[1] + "\",\"order\":" + v[2] + ",\"url\":\"" + v[0] + "\",\"title\":\"" + v[0]
+        + "\",\"time\":24,\"icon\":{\"__type\":\"File\",\"url\":\"" + new Uri(icon) + "\"}},";
+    }
+    File.WriteAllText(Path.Combine(DataPath, "rows.json"), "{\"CrossAndroid\":[" + json.TrimEnd(',') + "]}");
+    Environment.SetEnvironmentVariable("PARSE_DATA", Path.Combine(DataPath, "rows.json"));
   }
 
   private void showCrossPromotion() {
@@ -126,10 +144,14 @@ public class AppTests : SceneTest {
     Assert.Equal(new[] { "achievement_slow", "achievement_regular" }, GooglePlayManager.Instance.Achievements);
   }
 
-  [Fact]
-  public void HigherLocalHighscoreIsReported() {
+  [Theory]
+  [InlineData(true)]
+  [InlineData(false)]
+  public void HigherLocalHighscoreIsReported(bool onLeaderboard) {
     Database.SaveHighscore(50000);
-    GooglePlayManager.Instance.SubmitScoreById(leaderboard, 20000);
+    if (onLeaderboard) {
+      GooglePlayManager.Instance.SubmitScoreById(leaderboard, 20000);
+    }
     Load();
     Assert.Equal(50000, GooglePlayManager.Instance.Scores[leaderboard]);
   }

@@ -534,8 +534,10 @@ namespace AlleTro{
 				if(currentPlayerScore != null)
 				{
 					OnScoreLoaded(result.isSuccess, (int)currentPlayerScore.score);
+					return;
 				}
 			}
+			OnScoreLoaded(result.isSuccess, 0);
 		}
 
 		/* 玩家断开连接 */
