@@ -31,10 +31,10 @@ public class AppEventHandler : MonoBehaviour {
 
   private void InitAndroid() {
     Bridge.EnableImmersiveMode();
-    Bridge.addEventListener("PLAYER_DISCONNECTED");
+    Bridge.addEventListener(Bridge.PlayerDisconnected);
     Bridge.OnPlayerDisconnected += OnPlayerDisconnected;
-    Bridge.addEventListener("GAME_CENTER_PLAYER_AUTHENTICATED");
-    Bridge.addEventListener("GAME_CENTER_LEADERBOARD_SCORE_LOADED");
+    Bridge.addEventListener(Bridge.GameCenterPlayerAuthenticated);
+    Bridge.addEventListener(Bridge.GameCenterLeaderboardScoreLoaded);
     Bridge.OnGameCenterAuth += OnGameCenterAuth;
     Bridge.OnScoreLoaded += OnScoreLoaded;
     EventManager.EndRace += endRaceHandler;
