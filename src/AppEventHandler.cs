@@ -152,7 +152,7 @@ public class AppEventHandler : MonoBehaviour {
 
       if(Database.LoadHighscore() > 0) {
         if(Database.LoadHighscore() > loadedScore)
-          Bridge.reportScore((long)Database.LoadHighscore(), AppEventHandlerData.Instance.LeaderboardId);
+          Bridge.reportScore(Database.LoadHighscore(), AppEventHandlerData.Instance.LeaderboardId);
       }
 
       for(int i = 0; i < AppEventHandlerData.Instance.AchievementPoints.Length; i++) {

@@ -370,7 +370,7 @@ namespace AlleTro{
 		 * 解锁成绩
 		 **/
 		public static void UnlockAchievement(string id) {
-			(GooglePlayManager.Instance).UnlockAchievement(id);
+			GooglePlayManager.Instance.UnlockAchievement(id);
 		}
 		
 		// ***************************** googleAnalytics**********************//
